@@ -57,18 +57,19 @@ public class PellerenStub
         var identity = (HttpListenerBasicIdentity)context.User.Identity;
         var form = HttpUtility.ParseQueryString(new StreamReader(context.Request.InputStream).ReadToEnd());
         string[] path = context.Request.Url.AbsolutePath.Split('/');
-        string items = path.Length == 4 ? Uri.UnescapeDataString(path[3]) : null;
+        string route = path.Length == 4 ? path[1] + "/" + path[2] : null;
+        string items = route != null ? Uri.UnescapeDataString(path[3]) : null;
         var response = context.Response;
         IEnumerable<XElement> found = null;
         if (identity.Name != user || identity.Password != password)
             response.StatusCode = 401;
         else if (form["output_format"] != "xml" || form["version"] is not (null or "2011.203" or "2011.322"))
             response.StatusCode = 400;
-        else if (items != null && path[1] + "/" + path[2] == "availability/phone")
+        else if (route == "availability/phone")
             found = items.Split(',').Select(FindPhone).ToList();
-        else if (items != null && path[1] + "/" + path[2] == "availability/exchange")
+        else if (route == "availability/exchange")
             found = items.Split(',').Select(FindCode).ToList();
-        else if (items != null && path[1] + "/" + path[2] == "search/geo-range")
+        else if (route == "search/geo-range")
             found = FindInRange(items);
         else
             response.StatusCode = 404;
