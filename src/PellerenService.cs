@@ -135,11 +135,13 @@ namespace BrivaTra
                 XmlSerializer xmlSerializer = new XmlSerializer(typeof(TTarget));
 
                 // Get the request stream and prepare it
-                Stream stream = webRequest.GetRequestStream();
-                stream.Write(data, 0, data.Length);
-                // The request stream must be closed before GetResponse, or the body may not be
-                // sent.
-                stream.Close();
+                using (Stream stream = webRequest.GetRequestStream())
+                {
+                    stream.Write(data, 0, data.Length);
+                    // The request stream must be closed before GetResponse, or the body may not be
+                    // sent.
+                    stream.Close();
+                }
 
                 // Issue and process the request to the API
                 using (HttpWebResponse response = webRequest.GetResponse() as HttpWebResponse)
